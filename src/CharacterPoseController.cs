@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class CharacterPoseController : MonoBehaviour {
+	
+	public CharacterNames characterName;
+	public Material[] materials;
+	
+	public Renderer bodyRenderer;
+	
+	// Use this for initialization
+	void Start () {
+		bodyRenderer = GetComponentInChildren<Renderer>();
+
+		// Negative X scale marks the left figure. The alternate material is used only when both
+		// players picked this character, and only on the second figure.
+		int player0Index = (transform.localScale.x < 0f) ? 0 : 1;
+		int[] players = GameController.Players;
+		int player1Index = (player0Index==0) ? 1 : 0;
+			
+		bodyRenderer.material = materials[0];
+		if (null != players && players[player1Index] == (int)characterName && player0Index == 1)
+		{
+				bodyRenderer.material = materials[1];
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

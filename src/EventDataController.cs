@@ -1,0 +1,108 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+public class EventDataController : MonoBehaviour 
+{
+	public static EventDataController eventDataController;
+
+	public EventDataController(){}
+
+	private static string saveFileName = string.Empty;
+
+	void OnApplicationPause(bool pause){
+
+		if(eventDataController == null)
+		{
+			Logger.Log("unity editor busted");
+			return;
+		}
+
+		Logger.Log("Going " + (pause?"background": "foreground"));
+		if(pause){
+			saveEvents();
+		}else{
+			// Exit background
+			sendSavedEvents();
+			sendEvents();
+		}
+	}
+
+	void OnApplicationQuit(){
+		saveEvents();
+	}
+	
+	static List<EventData> events;
+
+	// Use this for initialization
+	void Start () 
+	{
+		// Keeps one instance alive; any later copies destroy themselves.
+		if (null != eventDataController){
+			Destroy(gameObject);
+			return;
+		}
+
+		DontDestroyOnLoad(this);
+		saveFileName = Application.persistentDataPath + @"/tracking.txt";
+		
+		if(events == null)
+		{
+			events = new List<EventData>();	
+		}
+
+		if(eventDataController == null)
+		{
+			// The static reference is set by looking up the PermanentPrefab object.
+			eventDataController = GameObject.Find("PermanentPrefab").GetComponent<EventDataController>();
+		}
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+	
+	public void addEvent(EventData eventData)
+	{
+		events.Add(eventData);			
+		Logger.Log("event added: " + eventData.eventType);
+	}
+	
+	public void sendEvents()
+	{
+		int i = 0;
+		while(i < events.Count)
+		{
+			ServerConnection sc = new ServerConnection(0f);
+			sc.SetType(ServerMessageType.Event, false);
+			// Each event gets its own connection.
+			string sendString = events[i++].getWWWFormat();
+			sc.Input.Write(sendString, InputStream.StringWriteType.Raw);
+			sc.Send (RemoveEvents);
+		}
+		
+	}
+	
+	private static void RemoveEvents(OutputStream output){
+		// A null output means the send failed; events stay queued for a later send.
+		if (null == output) {
+			Logger.Log("Send failed..");
+			return; // The stream has failed
+		}
+		// The first successful reply clears every pending event, including events still being sent
+		// or added later.
+		events.Clear();
+	}
+	
+	
+	private static void RemoveSavedEvents(OutputStream output){
+	}
+	
+	public void saveEvents()
+	{
+	}
+	
+	public void sendSavedEvents()
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class WallObject : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+	
+	void OnCollisionEnter (Collision collision) {
+		// The wall gets a rigidbody once, on an impact harder than 5, so it can start falling;
+		// later hits would add a second component.
+		if (collision.impactForceSum.magnitude > 5f) {
+			gameObject.AddComponent<Rigidbody> ();
+		}
+	}
+}
