@@ -127,15 +127,15 @@ public class ButtonController : UIComponent {
 				
 				if(hasHit){    
 					if(hit.collider == collider) {
-						if(touch.State == TouchState.Began) {
+						if(touch.State == TouchManager.TouchLocationState.Started) {
 							if(this.State==ButtonState.Enabled) {
 								this.State = ButtonController.ButtonState.Pressed;
 								this.touchID = touch.ID;
 								this.LastTouch = touch;
                                 
 							}
-						} else if((touch.State & TouchState.Ended)
-                                == TouchState.Ended) {
+						} else if((touch.State & TouchManager.TouchLocationState.Released)
+                                == TouchManager.TouchLocationState.Released) {
 							// Only the finger that pressed can click, so a touch that starts
 							// elsewhere and lifts here does nothing.
 							if(touch.ID == this.touchID) {
