@@ -32,6 +32,7 @@ public class GameData : MonoBehaviour {
 
 	void Start () 
     {
+        saveDataPath = Application.persistentDataPath + "/settings.txt";
         GameData.GoreEnabled = true;
 		EffectsVolume = 0.5f;
 		Logger.Log("GameData Start");
@@ -59,8 +60,6 @@ public class GameData : MonoBehaviour {
 
     void SaveSettings()
     {
-        // saveDataPath is never assigned here, so it must be set before this runs or the
-        // StreamWriter constructor throws.
         StreamWriter sw = new StreamWriter(saveDataPath);
 		
 		sw.WriteLine(EffectsVolume.ToString());

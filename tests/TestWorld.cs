@@ -16,6 +16,29 @@ static class TestWorld
         return dir;
     }
 
+    /// <summary>A fresh engine with the host's scenes, on the splash screen; the save is in dir (or a new folder).</summary>
+    public static void Host(string dir = null)
+    {
+        if (dir == null) Fresh();
+        else
+        {
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+            Engine.Reset();
+        }
+        Scenes.Register();
+        Engine.LoadNow("splashScreen");
+        Frames(2);
+    }
+
+    /// <summary>Taps the named object as the host's tap command does.</summary>
+    public static void Tap(string name)
+    {
+        Vector3 p = Program.TapPoint(name);
+        Click(p.x, p.y);
+    }
+
+    public static string Text(string name) => GameObject.Find(name).GetComponent<tk2dTextMesh>().CommittedText;
+
     public static void Frames(int n)
     {
         for (int i = 0; i < n; i++) Engine.Frame();

@@ -223,6 +223,7 @@ namespace UnityEngine
         /// <summary>Clears the scene, the registered scenes and the frame clock (for tests and a fresh start).</summary>
         public static void Reset()
         {
+            foreach (GameObject g in objects.ToList()) DestroyNow(g);
             objects.Clear();
             scenes.Clear();
             pendingDestroy.Clear();

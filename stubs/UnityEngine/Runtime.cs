@@ -79,7 +79,7 @@ namespace UnityEngine
         public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => Console.Error.WriteLine("Exception: " + e);
+        public static void LogException(Exception e) => Console.Error.WriteLine(e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n')[0].Trim());
         public static void Break() { }
         public static void DebugBreak() { }
         public static void DrawLine(Vector3 start, Vector3 end) { }
