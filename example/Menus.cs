@@ -14,6 +14,7 @@ public static partial class Scenes
         Engine.RegisterScene("settingsMenu", Settings);
         Engine.RegisterScene(Profile, PlayerProfile);
         Engine.RegisterScene(Credits, CreditsScreen);
+        RegisterFight();
     }
 
     static void Splash()
@@ -32,6 +33,7 @@ public static partial class Scenes
         var data = go.AddComponent<PlayerData>();
         data.dataPreset = PlayerData.PlayerDataPreset.DeviceRelease;
         data.levelsAndRanks = Build.Resource("levels");
+        data.LevelupPopup = LevelupPopup();
         data.defaultCharacters = new[] { CharacterNames.Adolf, CharacterNames.Kim };
         data.characterBundles = new[]
         {

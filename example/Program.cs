@@ -17,6 +17,9 @@ public static class Program
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        // The game server stand-in on this machine, unless the setting names another.
+        if (Environment.GetEnvironmentVariable("GAME_SERVER_URL") == null)
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:65065");
         Scenes.Register();
         Engine.LoadNow("splashScreen");
         Frames(2);
@@ -73,9 +76,20 @@ public static class Program
         }
     }
 
+    static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+    static double nextFrame;
+
+    /// <summary>Runs frames in real time, one each 1/30 s, as the engine does (the game also reads the wall clock).</summary>
     public static void Frames(int n)
     {
-        for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Frame();
+        nextFrame = Math.Max(nextFrame, clock.Elapsed.TotalSeconds);
+        for (int i = 0; i < n && !Engine.QuitRequested; i++)
+        {
+            Engine.Frame();
+            nextFrame += Engine.FrameTime;
+            double wait = nextFrame - clock.Elapsed.TotalSeconds;
+            if (wait > 0) System.Threading.Thread.Sleep(TimeSpan.FromSeconds(wait));
+        }
     }
 
     /// <summary>Words split at spaces; a quoted word may hold spaces.</summary>

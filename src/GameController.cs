@@ -261,6 +261,11 @@ public class GameController : MonoBehaviour
 				{
 						if (startFreezeTime > 0) 
 						{
+							if (!vocalAnnouncerPlayed_start)
+							{
+								vocalAnnouncerPlayed_start = true;
+								VocalAnnouncer.StartRound(CurrentRound, overtime);
+							}
 							startFreezeTime -= Time.deltaTime;
 							if (!overtime) {
 									announcerScreen.Show ("ROUND " + (CurrentRound + 1).ToString ());

@@ -109,7 +109,7 @@ public class ServerConnection {
 	
 	public void Send (Action<OutputStream> output = null) {
 		byte[] sendData = logSend ();
-		www = new WWW ("http://203.0.113.10:65065", sendData);
+		www = new WWW (Core.ServerURL, sendData);
 	
 		//Adds to queue if output is given.
 		if (output != null) {

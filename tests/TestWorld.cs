@@ -25,6 +25,13 @@ static class TestWorld
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
             Engine.Reset();
         }
+        // The game's statics outlive a scene, as they would a run's scenes; a new run starts them afresh.
+        LoadingScreen.IsTutorial = false;
+        TournamentButton.TournamentActive = false;
+        TutorialController.TutorialActive = false;
+        GameController.RoundCount = 2;
+        GameController.AIDifficulty = 0;
+        GameController.EnableAI = new bool[2];
         Scenes.Register();
         Engine.LoadNow("splashScreen");
         Frames(2);

@@ -78,7 +78,8 @@ namespace UnityEngine
 
     public class MeshFilter : Component
     {
-        public Mesh mesh, sharedMesh;
+        public Mesh mesh { get; set; }
+        public Mesh sharedMesh { get => mesh; set => mesh = value; }
     }
 
     public class ParticleSystem : Component
