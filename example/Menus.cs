@@ -15,6 +15,7 @@ public static partial class Scenes
         Engine.RegisterScene(Profile, PlayerProfile);
         Engine.RegisterScene(Credits, CreditsScreen);
         RegisterFight();
+        RegisterQuickMatch();
     }
 
     static void Splash()

@@ -149,7 +149,7 @@ public static class Program
             if (bar != null)
                 o.AppendLine("  bar    " + g.name + " " + bar.currentValue.ToString("0.##") + " of " + bar.maxValue.ToString("0.##"));
             var sprite = g.GetComponent<tk2dSprite>();
-            if (sprite != null && !InButton(g))
+            if (sprite != null && !InButton(g) && sprite.color.a > 0.01f)
             {
                 string spriteName = sprite.spriteId >= 0 && sprite.spriteId < sprite.spriteNames.Length ? " " + sprite.spriteNames[sprite.spriteId] : "";
                 o.AppendLine("  sprite " + g.name + " id " + sprite.spriteId + spriteName + " " + sprite.color);

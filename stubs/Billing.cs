@@ -24,14 +24,23 @@ public static class StoreManager
 
     public static bool IsStoreSupported => true;
 
-    public static void RequestProductList(string[] productIdentifiers) => ProductListReceived?.Invoke(new List<StoreKitProduct>());
+    /// <summary>The answers come on the next frame, as a store's do.</summary>
+    public static void RequestProductList(string[] productIdentifiers) =>
+        UnityEngine.Engine.Later(() => ProductListReceived?.Invoke(new List<StoreKitProduct>()));
+
+    static string lastProduct;
 
     public static void PurchaseProduct(string productIdentifier, int quantity)
     {
-        Console.WriteLine("[store] purchase of " + productIdentifier + " failed: unpaid");
-        PurchaseFailed?.Invoke("unpaid");
+        lastProduct = productIdentifier;
+        UnityEngine.Engine.Later(() =>
+        {
+            Console.WriteLine("[store] purchase of " + productIdentifier + " failed: unpaid");
+            PurchaseFailed?.Invoke("unpaid");
+        });
     }
 
-    /// <summary>For tests only: the store's answer to a paid purchase.</summary>
-    internal static void RaisePurchaseSuccess(StoreKitTransaction transaction) => PurchaseSuccess?.Invoke(transaction);
+    /// <summary>For tests only: the store's answer had the last requested purchase been paid.</summary>
+    internal static void RaisePurchaseSuccess() =>
+        PurchaseSuccess?.Invoke(new StoreKitTransaction { productIdentifier = lastProduct, quantity = 1 });
 }

@@ -44,6 +44,18 @@ static class TestWorld
         Click(p.x, p.y);
     }
 
+    /// <summary>Presses, moves over six frames and releases, as the host's swipe command does.</summary>
+    public static void Swipe(float x1, float y1, float x2, float y2)
+    {
+        for (int i = 0; i <= 6; i++)
+        {
+            Input.SetMouse(true, Vector3.Lerp(new Vector3(x1, y1, 0), new Vector3(x2, y2, 0), i / 6f));
+            Engine.Frame();
+        }
+        Input.SetMouse(false, new Vector3(x2, y2, 0));
+        Frames(3);
+    }
+
     public static string Text(string name) => GameObject.Find(name).GetComponent<tk2dTextMesh>().CommittedText;
 
     public static void Frames(int n)

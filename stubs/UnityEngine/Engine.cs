@@ -15,6 +15,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+        static readonly List<Action> later = new List<Action>();
         static string pendingLoad;
         static bool pendingAdditive;
         static long created;
@@ -33,6 +34,9 @@ namespace UnityEngine
             root.template = true;
             return root;
         }
+
+        /// <summary>Runs an action at the start of the next frame (a plug-in's answer).</summary>
+        internal static void Later(Action action) => later.Add(action);
 
         internal static long Register(GameObject go) { objects.Add(go); return created++; }
 
@@ -85,6 +89,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
+            foreach (Action action in later.ToList()) { later.Remove(action); action(); }
             foreach (MonoBehaviour b in Behaviours().Where(b => !b.started).ToList())
             {
                 if (b.destroyed || !b.gameObject.activeInHierarchy) continue;
@@ -227,6 +232,7 @@ namespace UnityEngine
             objects.Clear();
             scenes.Clear();
             pendingDestroy.Clear();
+            later.Clear();
             pendingLoad = null;
             QuitRequested = false;
             Application.isLoadingLevel = false;
