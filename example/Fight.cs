@@ -326,6 +326,7 @@ public static partial class Scenes
         over.playerRankProgressBar = Build.Bar("RankBar", holder.transform, 0, -40, 1);
         over.xpStarTarget = over.playerRankProgressBar.transform;
         over.xpStarPrefab = star;
+        over.tournamentPopupPrefab = TournamentPopup();
         over.continueButton = GuiButton("Continue", t, 150, -200, screen, "continueGame", "CONTINUE", gui);
         GuiButton("ExitToMenu", t, -150, -200, screen, "exitToMenu", "MENU", gui);
         over.fbButton = GuiButton("Facebook", t, -300, -300, screen, "facebook", "", gui);

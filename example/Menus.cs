@@ -16,6 +16,7 @@ public static partial class Scenes
         Engine.RegisterScene(Credits, CreditsScreen);
         RegisterFight();
         RegisterQuickMatch();
+        RegisterTournaments();
     }
 
     static void Splash()

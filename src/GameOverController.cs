@@ -359,6 +359,14 @@ public class GameOverController : MonoBehaviour {
 				    
 			}
 
+			if(TournamentButton.TournamentSuccesful || TournamentButton.TournamentFailed)
+			{
+				Transform popup = (Transform)Instantiate(tournamentPopupPrefab);
+				popup.parent = transform;
+				popup.localPosition = new Vector3(0, 0, -3f);
+				popup.GetComponent<TournamentEndScreen>().isTournamentSuccesful = TournamentButton.TournamentSuccesful;
+			}
+
 			// Starting at 1 s, past the 0.4 s step, makes the first tally appear on the next
 			// frame.
 			xpAddTimer = 1;
