@@ -17,6 +17,7 @@ public static partial class Scenes
         RegisterFight();
         RegisterQuickMatch();
         RegisterTournaments();
+        RegisterTutorial();
     }
 
     static void Splash()

@@ -8,10 +8,9 @@ public class MenuTests
     public void FirstTapGoesToTheTutorialThroughTheLoadingScreen()
     {
         TestWorld.Host();
-        LoadingScreen.IsTutorial = false;
         TestWorld.Click(512, 384);
-        Assert.True(LoadingScreen.IsTutorial);
         Assert.Equal(Scenes.Tutorial, LoadingScreen.SceneToBeLoaded);
+        Assert.Equal(Scenes.Tutorial, Application.loadedLevelName);
     }
 
     [Fact]
