@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 public class EventDataController : MonoBehaviour 
 {
@@ -96,13 +97,48 @@ public class EventDataController : MonoBehaviour
 	
 	
 	private static void RemoveSavedEvents(OutputStream output){
+		// A null output means the send failed; the saved events stay for a later send.
+		if (null == output) {
+			Logger.Log("Sending saved events failed..");
+			return;
+		}
+		File.Delete(saveFileName);
 	}
 	
+	/// <summary>
+	/// Appends each queued event to the tracking file as its length and its bytes, then empties the
+	/// queue.
+	/// </summary>
 	public void saveEvents()
 	{
+		InputStream stream = new InputStream();
+		foreach (EventData e in events)
+		{
+			string eventString = e.getWWWFormat();
+			stream.Write(eventString.Length);
+			stream.Write(eventString, InputStream.StringWriteType.Raw);
+		}
+		using (FileStream file = new FileStream(saveFileName, FileMode.Append))
+		{
+			byte[] bytes = stream.GetByteArray();
+			file.Write(bytes, 0, bytes.Length);
+		}
+		events.Clear();
 	}
 	
 	public void sendSavedEvents()
 	{
+		if (!File.Exists(saveFileName)) return;
+		OutputStream saved = new OutputStream(File.ReadAllBytes(saveFileName));
+		while (!saved.EOS())
+		{
+			int length = saved.ReadInt();
+			string sendString = string.Empty;
+			for (int i = 0; i < length; i++) sendString += (char)saved.ReadByte();
+			ServerConnection sc = new ServerConnection(0f);
+			sc.SetType(ServerMessageType.Event, false);
+			sc.Input.Write(sendString, InputStream.StringWriteType.Raw);
+			sc.Send (RemoveSavedEvents);
+		}
 	}
 }

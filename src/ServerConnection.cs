@@ -122,7 +122,9 @@ public class ServerConnection {
 	}
 	
 	public OutputStream SendBlocking () {
-		return null;
+		Send ();
+		while (!www.isDone) System.Threading.Thread.Sleep (1);
+		return GetOutput ();
 	}
 	
 	public void Update () {

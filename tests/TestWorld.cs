@@ -8,6 +8,22 @@ using Xunit;
 /// <summary>A fresh engine and an empty save folder for each test.</summary>
 static class TestWorld
 {
+    /// <summary>A free loopback port for the game server that the event tests listen on.</summary>
+    public static readonly int ServerPort = FreePort();
+
+    static int FreePort()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void PointTheGameAtThisMachine() =>
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + ServerPort);
+
     public static string Fresh()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
