@@ -132,7 +132,15 @@ public static class Program
     public static string ScreenText()
     {
         var o = new StringBuilder("scene " + Application.loadedLevelName + "\n");
-        var shown = Engine.SceneObjects().Where(Visible).ToList();
+        // GUI objects lie in the pixel space of the orthographic camera; those off the screen are not shown.
+        Camera gui = Engine.SceneObjects().Select(g => g.camera).FirstOrDefault(c => c != null && c.orthographic);
+        bool OnScreen(GameObject g)
+        {
+            if (gui == null) return true;
+            Vector3 p = gui.WorldToScreenPoint(g.transform.position);
+            return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+        }
+        var shown = Engine.SceneObjects().Where(g => Visible(g) && OnScreen(g)).ToList();
         bool InButton(GameObject g) => g.transform.parent != null && g.transform.parent.GetComponent<ButtonController>() != null;
         foreach (GameObject g in shown)
         {
