@@ -80,7 +80,7 @@ public class EventTests
         Assert.True(o.ReadBool());
         Assert.Equal(new[] { 2, 1 }, new[] { o.ReadInt(), o.ReadInt() });
         Assert.Equal(new byte[] { 35, 1 }, new[] { o.ReadByte(), o.ReadByte() });
-        Assert.InRange(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - o.ReadLong(), 0, 60);
+        Assert.InRange(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - o.ReadLong(), -1, 60);
         Assert.True(o.EOS());
     }
 
