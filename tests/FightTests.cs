@@ -173,18 +173,9 @@ public class FightRuleTests
     [Fact]
     public void GameOverTallyPaysTheXPOntoTheRankAndShowsTheLevelUp()
     {
-        Fight();
+        Arena();
         PlayerData.ExperiencePoints = 3;
-        while (!GameController.MatchHasEnded)
-        {
-            for (int i = 0; i < 300 && GameController.State != GameController.GameState.Fight; i++) Engine.Frame();
-            GameController.RagDolls[1].Health = 0;
-            TestWorld.Frames(2);
-            if (GameController.MatchHasEnded) break;
-            TestWorld.Frames(100);
-            Input.PressKey(KeyCode.Space);
-            TestWorld.Frames(1);
-        }
+        TestWorld.PlayMatch(true);
         // The tally and the payout run on the wall clock.
         for (int i = 0; i < 400 && UnityEngine.Object.FindObjectsOfType(typeof(LevelupScreen)).Length == 0; i++)
         {

@@ -96,4 +96,22 @@ static class TestWorld
         cam.orthographic = true;
         return cam;
     }
+
+    /// <summary>Plays the match behind the loading screen to its end; the AI loses every round unless the player should.</summary>
+    public static void PlayMatch(bool playerWins)
+    {
+        Input.PressKey(KeyCode.Space);
+        Frames(1);
+        while (!GameController.MatchHasEnded)
+        {
+            for (int i = 0; i < 300 && GameController.State != GameController.GameState.Fight; i++) Engine.Frame();
+            GameController.RagDolls[playerWins ? 1 : 0].Health = 0;
+            Frames(2);
+            if (GameController.MatchHasEnded) break;
+            Frames(100);
+            Input.PressKey(KeyCode.Space);
+            Frames(1);
+        }
+        Frames(100);
+    }
 }

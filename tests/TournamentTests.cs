@@ -10,24 +10,6 @@ public class TournamentTests
         TestWorld.Frames(3);
     }
 
-    /// <summary>Plays the match behind the loading screen to its end; the AI loses every round unless the player should.</summary>
-    static void PlayMatch(bool playerWins)
-    {
-        Input.PressKey(KeyCode.Space);
-        TestWorld.Frames(1);
-        while (!GameController.MatchHasEnded)
-        {
-            for (int i = 0; i < 300 && GameController.State != GameController.GameState.Fight; i++) Engine.Frame();
-            GameController.RagDolls[playerWins ? 1 : 0].Health = 0;
-            TestWorld.Frames(2);
-            if (GameController.MatchHasEnded) break;
-            TestWorld.Frames(100);
-            Input.PressKey(KeyCode.Space);
-            TestWorld.Frames(1);
-        }
-        TestWorld.Frames(100);
-    }
-
     [Fact]
     public void WinningEveryMatchUnlocksTheCharacterAndClearsTheTournament()
     {
@@ -37,11 +19,11 @@ public class TournamentTests
         TestWorld.Tap("Tournament0Start");
         Assert.Equal("Every campaign begins with a single punch.", TestWorld.Text("Tip"));
         Assert.Equal(new[] { (int)CharacterNames.Abraham, (int)CharacterNames.Kim }, GameController.Players);
-        PlayMatch(true);
+        TestWorld.PlayMatch(true);
         Assert.Equal("CONTINUE", GameObject.Find("Continue").GetComponent<ButtonController>().Caption);
         TestWorld.Tap("Continue");
         Assert.Equal(1, TournamentButton.TournamentPhase);
-        PlayMatch(true);
+        TestWorld.PlayMatch(true);
         Assert.Equal("TOURNAMENT COMPLETED!", TestWorld.Text("TournamentCaption"));
         Assert.Equal("Gained 5 experience", TestWorld.Text("TournamentMessage"));
         TestWorld.Tap("Continue");
@@ -57,7 +39,7 @@ public class TournamentTests
     {
         Menu();
         TestWorld.Tap("Tournament0Start");
-        PlayMatch(false);
+        TestWorld.PlayMatch(false);
         Assert.True(TournamentButton.TournamentFailed);
         Assert.False(TournamentButton.TournamentSuccesful);
         Assert.Equal("TOURNAMENT FAILED!", TestWorld.Text("TournamentCaption"));
