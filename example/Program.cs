@@ -108,7 +108,12 @@ public static class Program
         return words;
     }
 
-    static bool Visible(GameObject g) => g.renderer == null || g.renderer.enabled;
+    /// <summary>Shown unless its renderer (a button: its first child's) is switched off.</summary>
+    static bool Visible(GameObject g)
+    {
+        Renderer r = g.GetComponent<ButtonController>() != null ? g.GetComponentInChildren<Renderer>() : g.renderer;
+        return r == null || r.enabled;
+    }
 
     static Camera CameraOf(GameObject g) => g.GetComponent<ButtonController>()?.viewCamera ?? Camera.main;
 
@@ -134,6 +139,11 @@ public static class Program
         var o = new StringBuilder("scene " + Application.loadedLevelName + "\n");
         // GUI objects lie in the pixel space of the orthographic camera; those off the screen are not shown.
         Camera gui = Engine.SceneObjects().Select(g => g.camera).FirstOrDefault(c => c != null && c.orthographic);
+        string Pixel(Camera c, GameObject g)
+        {
+            Vector3 p = c.WorldToScreenPoint(g.transform.position);
+            return Math.Round(p.x) + " " + Math.Round(p.y);
+        }
         bool OnScreen(GameObject g)
         {
             if (gui == null) return true;
@@ -146,7 +156,7 @@ public static class Program
         {
             var text = g.GetComponent<tk2dTextMesh>();
             if (text != null && !InButton(g) && text.CommittedText.Trim().Length > 0)
-                o.AppendLine("  text   " + g.name + " " + Quote(text.CommittedText));
+                o.AppendLine("  text   " + g.name + " " + Quote(text.CommittedText) + (gui == null ? "" : " at " + Pixel(gui, g)));
             var button = g.GetComponent<ButtonController>();
             if (button != null && g.collider != null && CameraOf(g) != null)
             {

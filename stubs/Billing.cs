@@ -35,7 +35,7 @@ public static class StoreManager
         lastProduct = productIdentifier;
         UnityEngine.Engine.Later(() =>
         {
-            Console.WriteLine("[store] purchase of " + productIdentifier + " failed: unpaid");
+            Console.WriteLine("[store] purchase failed: unpaid");
             PurchaseFailed?.Invoke("unpaid");
         });
     }
