@@ -48,3 +48,46 @@ public class WidgetTests
         }
     }
 }
+
+public class SceneWidgetTests
+{
+    [Fact]
+    public void ArenaDecorationFollowsItsRules()
+    {
+        TestWorld.Host();
+        Application.LoadLevel("matchSetup");
+        TestWorld.Frames(3);
+        TestWorld.Tap("Start");
+        Input.PressKey(KeyCode.Space);
+        TestWorld.Frames(40);
+        Transform camera = Camera.main.transform;
+        Assert.NotEqual(Quaternion.identity, GameObject.Find("Fan").transform.localRotation);
+        Assert.NotEqual(Vector3.one, GameObject.Find("Sign").transform.localScale);
+        Assert.Equal(camera.position, GameObject.Find("Backdrop").transform.position);
+        Transform spot = GameObject.Find("Spotlight").transform;
+        Assert.True(Vector3.Dot(spot.forward, (camera.position - spot.position).normalized) > 0.99f);
+        var wire = GameObject.Find("wire").GetComponent<Quad>();
+        Assert.Equal(48f, wire.Width);
+        Assert.Equal(48f, wire.textureCoordinates[1].x);
+        Assert.False(RenderSettings.fog);
+        Assert.Equal(Color.white, RenderSettings.ambientLight);
+        Assert.Equal(1f, ResolutionOverride.CurrentResolutionScale);
+        var bar = GameObject.Find("HealthBar P1").GetComponent<ProgressBarController>();
+        Mesh mesh = bar.GetComponentInChildren<ProgressBarSprite>().GetComponent<MeshFilter>().mesh;
+        Assert.Equal(150f * bar.currentValue / bar.maxValue, mesh.vertices[1].x, 2);
+    }
+
+    [Fact]
+    public void TranslationComesFromTheShippedFilesAndUnknownLinesStay()
+    {
+        TestWorld.Fresh();
+        var loaded = typeof(LocalizationManager).GetField("isLoaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        loaded.SetValue(null, false);
+        var manager = new GameObject("translations").AddComponent<LocalizationManager>();
+        manager.language = LocalizationManager.Language.Finnish;
+        manager.Translations = new[] { Build.Resource("english"), Build.Resource("finnish") };
+        Engine.Frame();
+        Assert.Equal("TAISTELE!", LocalizationManager.Translate("FIGHT!"));
+        Assert.Equal("no such line", LocalizationManager.Translate("no such line"));
+    }
+}
