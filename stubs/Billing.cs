@@ -7,7 +7,6 @@ using System.Collections.Generic;
 public class StoreKitTransaction
 {
     public string productIdentifier;
-    public int quantity;
 }
 
 public class StoreKitProduct
@@ -42,5 +41,5 @@ public static class StoreManager
 
     /// <summary>For tests only: the store's answer had the last requested purchase been paid.</summary>
     internal static void RaisePurchaseSuccess() =>
-        PurchaseSuccess?.Invoke(new StoreKitTransaction { productIdentifier = lastProduct, quantity = 1 });
+        PurchaseSuccess?.Invoke(new StoreKitTransaction { productIdentifier = lastProduct });
 }

@@ -22,11 +22,9 @@ namespace UnityEngine
 
         /// <summary>The host's fixed frame time in seconds.</summary>
         public const float FrameTime = 1f / 30f;
-        public static int FrameCount { get; private set; }
         public static bool QuitRequested { get; internal set; }
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
-        public static bool HasScene(string name) => scenes.ContainsKey(name);
 
         /// <summary>Takes an object and its children out of the scene: a prefab that Instantiate copies.</summary>
         public static GameObject Template(GameObject root)
@@ -108,7 +106,6 @@ namespace UnityEngine
                 }
             EndOfFrame();
             Input.EndFrame();
-            FrameCount++;
         }
 
         static void EndOfFrame()

@@ -169,7 +169,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
 
         /// <summary>Setting the parent keeps the world position, rotation and scale.</summary>
         public Transform parent
@@ -204,7 +203,6 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 local) => position + rotation * Vector3.Scale(lossyScale, local);
         public Vector3 InverseTransformPoint(Vector3 world) => Divide(Quaternion.Inverse(rotation) * (world - position), lossyScale);
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
         public Vector3 forward => rotation * Vector3.forward;
 
         internal void parentDirect(Transform p) { parentTransform = p; p.children.Add(this); }

@@ -76,14 +76,12 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Vector3 impactForceSum { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
     }
 
     public static class LayerMask
@@ -134,7 +132,7 @@ namespace UnityEngine
             {
                 float? t = Enter(ray, c);
                 if (t.HasValue && t.Value <= distance)
-                    hits.Add(new RaycastHit { collider = c, distance = t.Value, point = ray.origin + ray.direction * t.Value });
+                    hits.Add(new RaycastHit { collider = c, distance = t.Value });
             }
             return hits.ToArray();
         }
@@ -205,8 +203,8 @@ namespace UnityEngine
                     if (!touching.Contains((a, c)))
                     {
                         Vector3 impact = (va - vc) * reduced;
-                        Raise(a, c.gameObject, impact, va - vc);
-                        Raise(c, a.gameObject, impact, vc - va);
+                        Raise(a, c.gameObject, impact);
+                        Raise(c, a.gameObject, impact);
                     }
                     if (ba == null) PushOut(c, a, bodies.Where(b => Root(b) == Root(bc)));
                     else if (bc == null) PushOut(a, c, bodies.Where(b => Root(b) == Root(ba)));
@@ -249,9 +247,9 @@ namespace UnityEngine
             }
         }
 
-        static void Raise(Collider self, GameObject other, Vector3 impact, Vector3 relative)
+        static void Raise(Collider self, GameObject other, Vector3 impact)
         {
-            var collision = new Collision { gameObject = other, impactForceSum = impact, relativeVelocity = relative };
+            var collision = new Collision { gameObject = other, impactForceSum = impact };
             foreach (Component c in self.gameObject.components.ToList()) Engine.Call(c, "OnCollisionEnter", collision);
         }
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public bool orthographic;
         public float fov = 60f;
-        public float fieldOfView { get => fov; set => fov = value; }
 
         public static Camera main => allCameras.FirstOrDefault(c => c.tag == "MainCamera");
         public static Camera mainCamera => main;

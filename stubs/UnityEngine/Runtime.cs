@@ -9,7 +9,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Space, Escape, Return }
+    public enum KeyCode { None, Space, Escape }
 
     public static class Time
     {
@@ -22,24 +22,23 @@ namespace UnityEngine
     /// <summary>The host sets the state before a frame; the game reads it during the frame.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static bool mouse;
 
         public static Vector3 mousePosition { get; private set; }
         public static int touchCount => 0;
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => held.Contains(key) || down.Contains(key);
+        public static bool GetKey(KeyCode key) => down.Contains(key);
         public static bool GetMouseButton(int button) => button == 0 && mouse;
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0f;
 
         /// <summary>The key goes down for the next frame only.</summary>
         public static void PressKey(KeyCode key) => down.Add(key);
-        public static void HoldKey(KeyCode key, bool hold) { if (hold) held.Add(key); else held.Remove(key); }
         public static void SetMouse(bool pressed, Vector3 position) { mouse = pressed; mousePosition = position; }
         public static void SetAxis(string name, float value) => axes[name] = value;
         internal static void EndFrame() => down.Clear();
-        internal static void Clear() { down.Clear(); held.Clear(); axes.Clear(); mouse = false; }
+        internal static void Clear() { down.Clear(); axes.Clear(); mouse = false; }
     }
 
     public static class Screen
