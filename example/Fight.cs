@@ -34,7 +34,7 @@ public static partial class Scenes
             var list = Build.Obj("Player" + (p + 1) + "Character", null, x, 520).AddComponent<CharacterListController>();
             list.PlayerIndex = p;
             list.CharacterNames = Characters;
-            list.SelectedCharacterID = GameController.Players == null ? p : GameController.Players[p];
+            list.SelectedCharacterID = (int)(p == 0 ? CharacterNames.Kim : CharacterNames.Adolf);
             list.HeaderText = header;
             list.NameView = Build.Text("Player" + (p + 1) + "Name", list.transform, 0, -110);
             list.mugShot = Build.Sprite("Player" + (p + 1) + "MugShot", list.transform, 0, 0, Characters);

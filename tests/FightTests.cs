@@ -38,22 +38,32 @@ public class FightTests
         TestWorld.Tap("Player2Next");
         Assert.Equal("Adolf", TestWorld.Text("Player2Name"));
         Assert.Equal(ButtonController.ButtonState.Enabled, GameObject.Find("Start").GetComponent<ButtonController>().State);
+        TestWorld.Tap("Player2Next");
         TestWorld.Tap("Player1Switch");
         Assert.Equal(ButtonController.ButtonState.Disabled, GameObject.Find("Start").GetComponent<ButtonController>().State);
         TestWorld.Tap("Player1Switch");
         TestWorld.Tap("NextLevel");
         TestWorld.Tap("Start");
         Assert.Equal(Scenes.Arenas[1], GameController.Arena);
-        Assert.Equal("HIT SPACEBAR TO CONTINUE\nADOLF vs KIM", TestWorld.Text("LoadingText"));
+        Assert.Equal("HIT SPACEBAR TO CONTINUE\nKIM vs KIM", TestWorld.Text("LoadingText"));
         Assert.Equal(new[] { false, true }, GameController.EnableAI);
+        Application.LoadLevel("matchSetup");
+        TestWorld.Frames(3);
+        Assert.Equal("ADOLF vs KIM", TestWorld.Text("Header"));
     }
 
     [Fact]
     public void IdlePlayerAgainstTheAIStillEndsTheMatch()
     {
+        System.IO.TextWriter stdout = Console.Out;
+        var said = new System.IO.StringWriter();
+        Console.SetOut(said);
         StartMatch();
         Assert.Null(GameObject.FindGameObjectWithTag("LoadingScreen"));
         RunUntil(() => TestWorld.Text("Announcer") == "FIGHT!", 200);
+        Console.SetOut(stdout);
+        Assert.Contains("[sound] round", said.ToString());
+        Assert.Contains("[sound] number 1", said.ToString());
         while (!GameController.MatchHasEnded)
         {
             RunUntil(() => GameController.RoundHasEnded);
