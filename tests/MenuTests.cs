@@ -73,4 +73,26 @@ public class MenuTests
         Assert.Equal("Favorite character: No games played", TestWorld.Text("FavoriteCharacter"));
         Assert.Equal("0 of 6 tournaments won", TestWorld.Text("TournamentsCleared"));
     }
+
+    [Fact]
+    public void CreditsRiseFasterWhenDraggedAndComeBackAtTheBottom()
+    {
+        TestWorld.Host();
+        Application.LoadLevel(Scenes.Credits);
+        TestWorld.Frames(60);
+        Transform text = GameObject.Find("CreditsText").transform;
+        float y = text.localPosition.y;
+        TestWorld.Frames(10);
+        float risen = text.localPosition.y - y;
+        Assert.True(risen > 0);
+        y = text.localPosition.y;
+        TestWorld.Swipe(500, 0, 500, 760);
+        Assert.True(text.localPosition.y - y > risen + 3);
+        for (int i = 0; i < 600 && text.localPosition.y >= y; i++)
+        {
+            y = text.localPosition.y;
+            Engine.Frame();
+        }
+        Assert.True(y > 800 && text.localPosition.y < 0);
+    }
 }
