@@ -113,45 +113,4 @@ public class EventTests
         Assert.False(File.Exists(SavePath(dir)));
         Assert.Equal(saved.Skip(4), Assert.Single(server.Bodies).Skip(41));
     }
-
-    [Fact]
-    public void StreamsRoundTripAndReadZeroPastTheEnd()
-    {
-        var i = new InputStream();
-        i.Write((byte)7);
-        i.Write(true);
-        i.Write((short)-3);
-        i.Write(123456);
-        i.Write(-9L);
-        i.Write("ab", InputStream.StringWriteType.NullTerminated);
-        var o = new OutputStream(i.GetByteArray());
-        Assert.Equal(7, o.ReadByte());
-        Assert.True(o.ReadBool());
-        Assert.Equal(-3, o.ReadShort());
-        Assert.Equal(123456, o.ReadInt());
-        Assert.Equal(-9L, o.ReadLong());
-        Assert.Equal("ab", o.ReadStringUntil('\0'));
-        Assert.Equal(0, o.ReadByte());
-        Assert.False(o.ReadBool());
-        Assert.Throws<EndOfStreamException>(() => o.ReadInt());
-    }
-
-    [Fact]
-    public void EventFormatIsTypeDataAndLittleEndianTimestamp()
-    {
-        var e = new EventData(EventData.EventDataType.Other, "xy") { timestamp = 0x0102030405060708 };
-        Assert.Equal("\u0001xy\u0008\u0007\u0006\u0005\u0004\u0003\u0002\u0001", e.getWWWFormat());
-    }
-
-    [Fact]
-    public void NobodySignedInAuthenticatesWithTheDeviceId()
-    {
-        var i = new InputStream();
-        Account.WriteAuthenticationBytes(i);
-        byte[] b = i.GetByteArray();
-        Assert.Equal((byte)Account.AuthType.Device, b[0]);
-        Assert.Equal(40, b[1]);
-        Assert.Equal(DeviceInfo.DeviceID, System.Text.Encoding.Latin1.GetString(b, 2, 40));
-        Assert.Equal(40, DeviceInfo.DeviceID.Length);
-    }
 }

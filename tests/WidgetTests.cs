@@ -55,6 +55,7 @@ public class SceneWidgetTests
     public void ArenaDecorationFollowsItsRules()
     {
         TestWorld.Host();
+        RenderSettings.fog = true;
         Application.LoadLevel("matchSetup");
         TestWorld.Frames(3);
         TestWorld.Tap("Start");
