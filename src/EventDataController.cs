@@ -77,22 +77,22 @@ public class EventDataController : MonoBehaviour
 			ServerConnection sc = new ServerConnection(0f);
 			sc.SetType(ServerMessageType.Event, false);
 			// Each event gets its own connection.
-			string sendString = events[i++].getWWWFormat();
+			EventData sent = events[i++];
+			string sendString = sent.getWWWFormat();
 			sc.Input.Write(sendString, InputStream.StringWriteType.Raw);
-			sc.Send (RemoveEvents);
+			sc.Send (output => RemoveEvents(sent, output));
 		}
 		
 	}
 	
-	private static void RemoveEvents(OutputStream output){
+	private static void RemoveEvents(EventData sent, OutputStream output){
 		// A null output means the send failed; events stay queued for a later send.
 		if (null == output) {
 			Logger.Log("Send failed..");
 			return; // The stream has failed
 		}
-		// The first successful reply clears every pending event, including events still being sent
-		// or added later.
-		events.Clear();
+		// A successful reply removes only the event it answers.
+		events.Remove(sent);
 	}
 	
 	

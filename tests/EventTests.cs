@@ -85,7 +85,7 @@ public class EventTests
     }
 
     [Fact]
-    public void FailedSendKeepsTheQueue()
+    public void FailedSendKeepsTheQueueAndAReplyRemovesOnlyItsEvent()
     {
         Run();
         MatchResult.TrackMatchResult(new[] { 0, 1 }, new[] { false, true }, new[] { 2, 0 }, 0, 0);
@@ -93,8 +93,12 @@ public class EventTests
         Settle();
         using var server = new LoopbackServer();
         EventDataController.eventDataController.sendEvents();
+        MatchResult.TrackMatchResult(new[] { 2, 3 }, new[] { false, true }, new[] { 0, 2 }, 0, 0);
         Settle();
         Assert.Single(server.Bodies);
+        EventDataController.eventDataController.sendEvents();
+        Settle();
+        Assert.Equal(2, server.Bodies.Count);
     }
 
     [Fact]
