@@ -108,9 +108,7 @@ public class GameOverController : MonoBehaviour {
 			xpGainedBar.currentValue = Mathf.Lerp(xpGainedBar.currentValue , (float)totalXPGained , 0.25f);
             playerRankProgressBar.currentValue = Mathf.Lerp(playerRankProgressBar.currentValue , PlayerData.CurrentProgress , 0.25f);
 
-			// TimeSpan.Milliseconds holds only the 0–999 part, so a frame longer than a second
-			// adds only its fraction of a second.
-			xpAddTimer += (timeElapsed.Milliseconds / 1000f);
+			xpAddTimer += (float)timeElapsed.TotalSeconds;
 
 			
 			// Once every tally step is shown, pay out one XP point each 0.6 s. The timer is never
@@ -230,13 +228,13 @@ public class GameOverController : MonoBehaviour {
 
 
 
-        // Space acts like the continue button: it rematches once the match is over and otherwise
-        // goes to the next round.
+        // Space acts like the continue button: once the match is over it retries a failed
+        // tournament or rematches, and otherwise goes to the next round.
         if(uiGroup.IsVisible && Input.GetKeyDown(KeyCode.Space))
         {
             if (GameController.MatchHasEnded)
             {
-                reMatch();
+                if (TournamentButton.TournamentActive && TournamentButton.TournamentFailed) retryTournament(); else reMatch();
             }
             else
             {
@@ -438,12 +436,12 @@ public class GameOverController : MonoBehaviour {
 			
 		}
 
-		// Adds XP even when allowXP is false, unlike the timed payout.
-		bool levelUp = PlayerData.AddXP(totalXPGained);
+		// Like the timed payout, XP and its stars go only where allowXP is set.
+		bool levelUp = allowXP && PlayerData.AddXP(totalXPGained);
 		if(levelUp){
 			levelUpHappened = true;
 		}
-		for(int i=0;i<totalXPGained;i++)
+		for(int i=0;allowXP && i<totalXPGained;i++)
 		{
 			Transform scoreStar = (Transform)Instantiate(instance.xpStarPrefab , instance.xpGainedBar.transform.position + new Vector3(UnityEngine.Random.Range(-96 , 96) , UnityEngine.Random.Range(-96 , 96) , 0) , Quaternion.identity);
 			scoreStar.GetComponent<MoveTo>().target = instance.xpStarTarget;

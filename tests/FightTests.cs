@@ -206,6 +206,21 @@ public class FightRuleTests
     }
 
     [Fact]
+    public void TwoHumanPlayersGetNoXPWhenTheyRematchBeforeTheTallyEnds()
+    {
+        TestWorld.Host();
+        Application.LoadLevel("matchSetup");
+        TestWorld.Frames(3);
+        TestWorld.Tap("Player2Switch");
+        TestWorld.Tap("Start");
+        TestWorld.PlayMatch(true);
+        TestWorld.Tap("Continue");
+        Assert.NotNull(GameObject.FindGameObjectWithTag("LoadingScreen"));
+        Assert.Equal(0, PlayerData.Rank);
+        Assert.Equal(0, PlayerData.ExperiencePoints);
+    }
+
+    [Fact]
     public void AIClosesInThenSpinsThenFleesAndPosesOnVictory()
     {
         Fight();

@@ -48,6 +48,13 @@ public class TournamentTests
         TestWorld.Tap("Continue");
         Assert.Equal(0, TournamentButton.TournamentPhase);
         Assert.NotNull(GameObject.FindGameObjectWithTag("LoadingScreen"));
+
+        TestWorld.PlayMatch(false);
+        Assert.Equal("RETRY", GameObject.Find("Continue").GetComponent<ButtonController>().Caption);
+        Input.PressKey(KeyCode.Space);
+        TestWorld.Frames(2);
+        Assert.Equal(0, TournamentButton.TournamentPhase);
+        Assert.Equal(new[] { (int)CharacterNames.Abraham, (int)CharacterNames.Kim }, GameController.Players);
     }
 
     [Fact]
