@@ -48,9 +48,9 @@ public class HealthViewController : MonoBehaviour {
 	void Update ()
 	{
 		healthBar.currentValue = Mathf.Lerp(healthBar.currentValue , hpValue , 0.25f); 
-		// The integer cast truncates, so the shown value can stop short of the target; for
-		// example, going from 100 toward 0 it never gets below 9.
-		hpValue = (int)Mathf.Lerp(hpValue , targetHpValue , 0.1f);
+		// Rounds toward the target, so the shown value reaches it from either side.
+		float nextHpValue = Mathf.Lerp(hpValue , targetHpValue , 0.1f);
+		hpValue = hpValue < targetHpValue ? Mathf.CeilToInt(nextHpValue) : (int)nextHpValue;
 
 		for(int i=0;i<gemSprites.Length;i++)
 		{

@@ -252,8 +252,8 @@ public class PlayerData : MonoBehaviour {
 		if (ExperiencePoints >= NextLevelXP) {
 			ExperiencePoints = 0;
 			Rank++;
-			// Throws once the rank goes past the table's last index.
-			NextLevelXP = xpLevels[Rank];
+			// Past the last table row the final threshold keeps applying, as in Update.
+			NextLevelXP = xpLevels[Mathf.Min(Rank, xpLevels.Count - 1)];
 			hasLeveled = true;
 		}
 		

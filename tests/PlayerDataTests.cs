@@ -30,6 +30,11 @@ public class PlayerDataTests
         Assert.Equal(0, PlayerData.ExperiencePoints);
         Assert.Equal("Private", PlayerData.RankName);
         Assert.Equal(8, PlayerData.NextLevelXP);
+
+        PlayerData.Rank = 9;
+        Assert.True(PlayerData.AddXP(75));
+        Assert.Equal(75, PlayerData.NextLevelXP);
+        Assert.Equal(10, PlayerPrefs.GetInt("rank"));
     }
 
     [Fact]

@@ -40,7 +40,7 @@ public class WidgetTests
         view.scoreCountergemPrefab.gameObject.AddComponent<tk2dSprite>();
         view.healthBar = Build.Bar("bar", view.transform, 0, 0, 100);
         Engine.Frame();
-        foreach (var (hp, shown) in new[] { (20f, 100f), (0.01f, 1f), (-5f, 0f) })
+        foreach (var (hp, shown) in new[] { (20f, 100f), (0.01f, 1f), (-5f, 0f), (5f, 50f) })
         {
             view.SetText("A", hp, 10f);
             TestWorld.Frames(150);
