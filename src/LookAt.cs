@@ -51,7 +51,7 @@ public class LookAt : MonoBehaviour
             }
             case LookType.Direction:
             {
-                var lookRotation = Quaternion.LookRotation(transform.position + direction);
+                var lookRotation = Quaternion.LookRotation(direction);
                 if (local)
                 {
                     transform.localRotation = Quaternion.Slerp(transform.localRotation, lookRotation, smoothness);

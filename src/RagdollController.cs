@@ -79,7 +79,7 @@ public class RagdollController : MonoBehaviour {
 		bloodParticleSystem = blood.GetComponent<ParticleSystem>( );
 		Transform blockP = (Transform)Instantiate(BlockParticlePrefab);
 		blockP.parent = transform;
-		blockP.localPosition = transform.position;
+		blockP.localPosition = Vector3.zero;
 		blockParticleSystem = blockP.GetComponent<ParticleSystem>( );
 		aiPlayer = GetComponent<AIPlayer>();
 		foreach (Rigidbody body in bodies) {

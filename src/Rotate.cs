@@ -14,7 +14,7 @@ public class Rotate : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
-        var targetrotation = transform.localRotation.eulerAngles;
+        var targetrotation = (local ? transform.localRotation : transform.rotation).eulerAngles;
         // Without deltaTime the speed is in degrees per frame instead of per second; 90 turns 90°
         // every frame.
         targetrotation += rotationSpeed * (ignoreDeltaTime ? 1f : Time.deltaTime);

@@ -123,15 +123,16 @@ class AnnouncerQueue{
 	public void Play(){
 		currentClip = 0;
 		currentTime = 0f;
-		IsPlaying = true;
+		// A single clip is already the last one, so the queue stops playing at once.
+		IsPlaying = clips.Length > 1;
 		announcer.audioSource.PlayOneShot(clips[currentClip]);
 	}
 	
 	public void Update(){
 		currentTime += Time.deltaTime;				
 		
-		// The wait uses the next clip's time, not the current one's.
-		if (currentClip < clips.Length - 1 && currentTime > clipTimes[currentClip + 1]){			
+		// The next clip waits for the current one's time.
+		if (currentClip < clips.Length - 1 && currentTime > clipTimes[currentClip]){			
 			currentClip ++;
 			currentTime = 0f;
 			announcer.audioSource.PlayOneShot(clips[currentClip]);
