@@ -79,6 +79,7 @@ public class AIPlayer : MonoBehaviour {
         
         if (AIEnabled) {
             if (null == enemy) solveEnemy();
+            if (null == enemy) return;
 		controllerTime -= Time.deltaTime;
             currentTaskTime += Time.deltaTime;
             // Approach re-steers whenever the timer falls below approachInterval. Other states
@@ -147,19 +148,19 @@ public class AIPlayer : MonoBehaviour {
                     // The four raycasts measure the free space up, down, right and left.
                     // Subtracting opposite distances points the flee toward the more open side. On
                     // a miss hit.distance is 0, so that side adds nothing.
-                    Physics.Raycast(ragDoll.hip.position, Vector3.up, out hit, Mathf.Infinity, ~LayerMask.NameToLayer("Ignore Raycast"));
+                    Physics.Raycast(ragDoll.hip.position, Vector3.up, out hit, Mathf.Infinity, ~(1 << LayerMask.NameToLayer("Ignore Raycast")));
 
                     fleeDirection += Vector2.up * hit.distance;
 
-                    Physics.Raycast(ragDoll.hip.position, -Vector3.up, out hit, Mathf.Infinity, ~LayerMask.NameToLayer("Ignore Raycast"));
+                    Physics.Raycast(ragDoll.hip.position, -Vector3.up, out hit, Mathf.Infinity, ~(1 << LayerMask.NameToLayer("Ignore Raycast")));
 
                     fleeDirection -= Vector2.up * hit.distance;
 
-                    Physics.Raycast(ragDoll.hip.position, Vector3.right, out hit, Mathf.Infinity, ~LayerMask.NameToLayer("Ignore Raycast"));
+                    Physics.Raycast(ragDoll.hip.position, Vector3.right, out hit, Mathf.Infinity, ~(1 << LayerMask.NameToLayer("Ignore Raycast")));
 
                     fleeDirection += Vector2.right * hit.distance;
 
-                    Physics.Raycast(ragDoll.hip.position, -Vector3.right, out hit, Mathf.Infinity, ~LayerMask.NameToLayer("Ignore Raycast"));
+                    Physics.Raycast(ragDoll.hip.position, -Vector3.right, out hit, Mathf.Infinity, ~(1 << LayerMask.NameToLayer("Ignore Raycast")));
 
                     fleeDirection -= Vector2.right * hit.distance;
                     Logger.Log("fleeDir: " + fleeDirection);

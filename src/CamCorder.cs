@@ -257,14 +257,17 @@ public class CamCorder : MonoBehaviour
 										fd.transform.position = Vector3.Lerp(playbackData[playBackCurrentFrame][index].position, playbackData[playBackCurrentFrame+1][index].position, interpolateValue);
 										fd.transform.rotation = Quaternion.Slerp(playbackData[playBackCurrentFrame][index].rotation, playbackData[playBackCurrentFrame+1][index].rotation, interpolateValue);
 										
-										if (fd.bleed && fd.allowBleed) 
+										if ((fd.bleed || fd.block) && fd.allowBleed) 
 										{
 												// frameData is a struct, so this change only
 												// persists because the copy is written back into the
 												// list below.
 												fd.allowBleed = false; // We want to allow only once
 												
-												fd.limb.Bleed();
+												if (fd.bleed) 
+												{
+														fd.limb.Bleed();
+												}
 												if (fd.block) 
 												{
 														fd.limb.Block();

@@ -23,8 +23,8 @@ public class CharacterSlider : MonoBehaviour {
 		for(int i = 0; i < nodes.Length; i++) {
 			nodes[i].characterID = i;
 			nodes[i].transform.localPosition = new Vector3(0,
-			                                              Mathf.Cos(Mathf.PI*2f*separation*i) * 200f,
-			                                              Mathf.Sin(Mathf.PI*2f*separation*i) * 200f);
+			                                              Mathf.Cos(separation*i) * 200f,
+			                                              Mathf.Sin(separation*i) * 200f);
 			float sc = i == this.currentID ?  1.4f : 1f;
 			nodes[i].sprite.scale = new Vector3(sc*(this.playerIndex==1 ? -1 : 1), sc,1);
 			

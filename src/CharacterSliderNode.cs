@@ -31,8 +31,11 @@ public class CharacterSliderNode : MonoBehaviour
 			purchaseAllowed = true;
 		}
 		
-		// Handlers are static and added on every node's Start, so each node adds another copy to
-		// the store events.
+		// Handlers are static, so each is removed before it is added: one copy stays however many
+		// nodes start.
+		StoreManager.PurchaseSuccess 		-= CharacterBundlePurchased;
+		StoreManager.PurchaseCancelled 		-= CharacterBundlePurchaseCancelled;
+		StoreManager.PurchaseFailed 		-= CharacterBundlePurchaseFailed;
 		StoreManager.PurchaseSuccess 		+= CharacterBundlePurchased;
 		StoreManager.PurchaseCancelled 		+= CharacterBundlePurchaseCancelled;
 		StoreManager.PurchaseFailed 		+= CharacterBundlePurchaseFailed;

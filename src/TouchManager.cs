@@ -105,8 +105,9 @@ public class TouchManager : MonoBehaviour {
 			}
 			removeUnusedTouches();
 		} else {
-			// After Flush, input stays ignored until no fingers touch the screen.
-			if (Input.touchCount == 0) {
+			// After Flush, input stays ignored until no fingers touch the screen and the mouse
+			// button is up.
+			if (Input.touchCount == 0 && !Input.GetMouseButton(0)) {
 				blocked = false;
 			}
 		}

@@ -11,9 +11,8 @@ public class WallObject : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter (Collision collision) {
-		// The wall gets a rigidbody once, on an impact harder than 5, so it can start falling;
-		// later hits would add a second component.
-		if (collision.impactForceSum.magnitude > 5f) {
+		// The wall gets a rigidbody once, on an impact harder than 5, so it can start falling.
+		if (collision.impactForceSum.magnitude > 5f && null == rigidbody) {
 			gameObject.AddComponent<Rigidbody> ();
 		}
 	}
