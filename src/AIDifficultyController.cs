@@ -17,8 +17,7 @@ public class AIDifficultyController : MonoBehaviour {
 		/// </summary>
 		public void SetAIDifficulty(object parameter)
 		{
-				int AIDifficulty = (int)(System.Convert.ToSingle(parameter)*100f);
-				GameController.AIDifficulty = AIDifficulty;
+				GameController.AIDifficulty = (int)(System.Convert.ToSingle(parameter)*100f);
 		}
 		
 		/// <summary>
@@ -28,7 +27,7 @@ public class AIDifficultyController : MonoBehaviour {
 		public void GetAIDifficulty(object parameter)
 		{
 				GameData.MessageArguments args = (GameData.MessageArguments)parameter;
-			args.args[0] = (float)(GameController.AIDifficulty)/100f;
+			args.args[0] = GameController.AIDifficulty/100f;
 	
 		}
 }

@@ -92,8 +92,8 @@ public class AIPlayer : MonoBehaviour {
                     // The interval shrinks with distance. For example, with AttackActivation 12
                     // and ApproachMaxValue 30, a distance of 21 gives 0.5, so the interval is half
                     // of controllerSpeed; at 30 or more it is 0, so steering happens every frame.
-                    float lerpThing = (distance-AttackActivation) / (ApproachMaxValue - AttackActivation);
-                    approachInterval = Mathf.Lerp(controllerSpeed, 0, lerpThing);
+                    float approachFraction = (distance-AttackActivation) / (ApproachMaxValue - AttackActivation);
+                    approachInterval = Mathf.Lerp(controllerSpeed, 0, approachFraction);
                     controllerTime += approachInterval;
                         
                 }

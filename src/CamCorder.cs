@@ -152,7 +152,7 @@ public class CamCorder : MonoBehaviour
 								followedTransforms = temp.ToArray();
 								FollowedObjectCount = followedTransforms.Length;
 								
-								frameTime = 1f/(float)FPS;
+								frameTime = 1f/FPS;
 								maxFrameCount = FPS * MaxTime;
 								
 								ClipLength = 0;

@@ -13,12 +13,12 @@ public class CharacterPoseController : MonoBehaviour {
 
 		// Negative X scale marks the left figure. The alternate material is used only when both
 		// players picked this character, and only on the second figure.
-		int player0Index = (transform.localScale.x < 0f) ? 0 : 1;
+		int playerIndex = (transform.localScale.x < 0f) ? 0 : 1;
 		int[] players = GameController.Players;
-		int player1Index = (player0Index==0) ? 1 : 0;
+		int otherPlayerIndex = (playerIndex==0) ? 1 : 0;
 			
 		bodyRenderer.material = materials[0];
-		if (null != players && players[player1Index] == (int)characterName && player0Index == 1)
+		if (null != players && players[otherPlayerIndex] == (int)characterName && playerIndex == 1)
 		{
 				bodyRenderer.material = materials[1];
 		}

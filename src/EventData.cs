@@ -54,8 +54,6 @@ public class EventData
 	
 		timestampInput.Write(timestamp);
 		
-		string dataString = eventInput.GetString() + eventData + timestampInput.GetString();
-		
-		return dataString;
+		return eventInput.GetString() + eventData + timestampInput.GetString();
 	}
 }

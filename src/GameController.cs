@@ -194,8 +194,8 @@ public class GameController : MonoBehaviour
 		{
 				// Higher difficulty lowers controllerSpeed towards 0 and lengthens
 				// controllerLength: at 50 these are 0.05 and 0.2.
-				aiRagdoll.controllerSpeed = Mathf.Lerp(.1f, 0, (float)AIDifficulty/100f);
-				aiRagdoll.controllerLength = Mathf.Lerp(.15f, .25f, (float)AIDifficulty/100f);
+				aiRagdoll.controllerSpeed = Mathf.Lerp(.1f, 0, AIDifficulty/100f);
+				aiRagdoll.controllerLength = Mathf.Lerp(.15f, .25f, AIDifficulty/100f);
 		}
 		
 		// A mirror match gives the second ragdoll its alternate material so the two can be told

@@ -22,8 +22,7 @@ public class GameData : MonoBehaviour {
     {
         // Convert.ToInt32 accepts boxed numbers or numeric strings; anything else throws before
         // the round count changes.
-        int val=Convert.ToInt32(count);
-        GameController.RoundCount=val;
+        GameController.RoundCount=Convert.ToInt32(count);
     }
     public void GetMatchRoundCount(GameData.MessageArguments mArgs)
     {
@@ -52,8 +51,7 @@ public class GameData : MonoBehaviour {
     }
 	void SetVolume(object val)
 	{
-        float volume = Convert.ToSingle(val);
-		EffectsVolume = volume;
+		EffectsVolume = Convert.ToSingle(val);
 	}
 
 

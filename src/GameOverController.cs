@@ -105,7 +105,7 @@ public class GameOverController : MonoBehaviour {
 		{
 			// Eases a quarter of the remaining gap each frame toward the pending total, so the bar
 			// shrinks as XP is paid out one point at a time.
-			xpGainedBar.currentValue = Mathf.Lerp(xpGainedBar.currentValue , (float)totalXPGained , 0.25f);
+			xpGainedBar.currentValue = Mathf.Lerp(xpGainedBar.currentValue , totalXPGained , 0.25f);
             playerRankProgressBar.currentValue = Mathf.Lerp(playerRankProgressBar.currentValue , PlayerData.CurrentProgress , 0.25f);
 
 			xpAddTimer += (float)timeElapsed.TotalSeconds;

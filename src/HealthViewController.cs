@@ -19,8 +19,6 @@ public class HealthViewController : MonoBehaviour {
     public ProgressBarController healthBar;
 
 
-	string playerData;
-
 	// Use this for initialization
 	void Start ()
 	{
@@ -79,8 +77,7 @@ public class HealthViewController : MonoBehaviour {
 		targetHpValue = (int)hpPercent;
 		// Any health between 0 and 1% shows as 1%, so a living player never shows an empty bar.
 		if(hpPercent>0f && hpPercent < 1){targetHpValue = 1;}
-		playerData = charname;
-		nameText.text = playerData;
+		nameText.text = charname;
 		nameText.Commit();
 
 	}

@@ -34,7 +34,7 @@ public class Limb : MonoBehaviour {
 	void Reset () {
 		gameObject.AddComponent<CapsuleCollider>().direction = 0;
 		if (gameObject.name != "hip") {
-			HingeJoint limbJoint = gameObject.AddComponent<HingeJoint>() as HingeJoint;
+			HingeJoint limbJoint = gameObject.AddComponent<HingeJoint>();
 			limbJoint.connectedBody = transform.parent.rigidbody;
 			limbJoint.axis = new Vector3(0, 1, 1);
 		}

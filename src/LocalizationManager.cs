@@ -33,7 +33,6 @@ public class LocalizationManager : MonoBehaviour {
         if (!isLoaded)
         {
             isLoaded = true;
-            string CurrentLanguageFileName = CurrentLanguage.ToString();
             // Translations[0] must be the English file, and each file must hold its language at
             // the same line index.
             TextAsset asset1 = Translations[0];

@@ -9,7 +9,7 @@ public class MatchResult
 	public static void TrackMatchResult(int[] characters, bool[] againstAI, int[] result, int aiLevel, int map)
 	{
 		// Any AI side counts as an AI match.
-		bool isAIMatch = (againstAI[0] || againstAI[1])?true:false;
+		bool isAIMatch = againstAI[0] || againstAI[1];
 		Logger.Log("AI match = " + isAIMatch);
 		EventData data = new EventData();
 		data.eventType = EventData.EventDataType.MatchResult;

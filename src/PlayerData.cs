@@ -79,15 +79,14 @@ public class PlayerData : MonoBehaviour {
 	/// </summary>
 	public static float CurrentProgress {
 		get {
-			return (float)PlayerData.ExperiencePoints / (float)NextLevelXP;
+			return (float)PlayerData.ExperiencePoints / NextLevelXP;
 		}
 	}
 
 	public static int CurrentProgressPercent {
 		get {
-			float val = CurrentProgress;
 			// Truncates, so 0.999 shows as 99 percent.
-			return (int)(100f * val);
+			return (int)(100f * CurrentProgress);
 		}
 	}
 
@@ -391,7 +390,7 @@ public class PlayerData : MonoBehaviour {
 	
 	public static void SaveStats() {
 		if (GameCenterManager.IsAuthenticated)
-			GameCenterManager.ReportScore("rank", (long)Rank);
+			GameCenterManager.ReportScore("rank", Rank);
 
 		if (KongregateManager.IsAuthenticated)
 			KongregateManager.Submit("rank", Rank);
@@ -493,14 +492,14 @@ public class PlayerData : MonoBehaviour {
 		
 		Logger.Log("arrays read, starting to calculate time differences per entry..");
 		
-		float[] ayymoargs = new float[0];
+		float[] remainingDemoTimes = new float[0];
 		
 		// Each saved time has the seconds since the last save subtracted, floored at 0. The
 		// trailing "|" leaves an empty final entry that float.Parse rejects.
 		if (limitedUnlockedCharTimestamps.Length > 0) {
-			ayymoargs = new float[limitedUnlockedCharTimestamps.Length];
-			for (int i = 0; i <  ayymoargs.Length; i++) {
-				ayymoargs[i] = Mathf.Clamp(float.Parse(limitedUnlockedCharTimestamps[i]) - tsInSeconds, 0, float.MaxValue);
+			remainingDemoTimes = new float[limitedUnlockedCharTimestamps.Length];
+			for (int i = 0; i <  remainingDemoTimes.Length; i++) {
+				remainingDemoTimes[i] = Mathf.Clamp(float.Parse(limitedUnlockedCharTimestamps[i]) - tsInSeconds, 0, float.MaxValue);
 			}
 			Debug.Log("Time limiters calculated ok!");
 		}
@@ -517,7 +516,7 @@ public class PlayerData : MonoBehaviour {
 			
 			for (int i = 0; i < limitedUnlockedChars.Length; i++) {
 				// Relies on the timer array having at least as many entries as the key list.
-				DemoCharacterTimers.Add(int.Parse(limitedUnlockedChars[i]), ayymoargs[i]);
+				DemoCharacterTimers.Add(int.Parse(limitedUnlockedChars[i]), remainingDemoTimes[i]);
 			}
 		}
 		return true;

@@ -125,7 +125,7 @@ public class PlayerStats : MonoBehaviour
 		}
 		
 		// Truncates, so 2 wins of 3 shows as 66%.
-		return (((int)((float)instance.wonMatches / (float)instance.playedMatches * 100.0f)).ToString() + "%");
+		return (((int)((float)instance.wonMatches / instance.playedMatches * 100.0f)).ToString() + "%");
 	}
 
 }

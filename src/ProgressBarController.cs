@@ -7,7 +7,7 @@ public class ProgressBarController : MonoBehaviour {
 	public float maxValue;
 	public float currentValue;
 	public Color fillColor;
-	private float deltaValue;
+	private float previousValue;
 	private ProgressBarSprite sprite;
 	// Use this for initialization
 	void Start () {
@@ -18,10 +18,10 @@ public class ProgressBarController : MonoBehaviour {
 	void Update () {
 		// Redraws only when the value changed since last frame; clamping keeps the fill ratio
 		// within 0 to 1.
-		if(deltaValue!=currentValue) {
+		if(previousValue!=currentValue) {
 			currentValue = Mathf.Clamp(currentValue, minValue, maxValue);
 			this.sprite.SetValue();
 		}			
-		deltaValue = currentValue;
+		previousValue = currentValue;
 	}
 }

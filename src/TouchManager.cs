@@ -39,7 +39,7 @@ public struct TouchLocation {
 			
 			Vector2 wpos = Position;
 			
-			Vector3 wppos = cam.ScreenToWorldPoint((Vector3)wpos);
+			Vector3 wppos = cam.ScreenToWorldPoint(wpos);
 			wpos = new Vector2(wppos.x, wppos.y);
 			
 			return wpos;

@@ -144,7 +144,7 @@ public class TournamentData : MonoBehaviour {
 		this.sinTimer += Time.deltaTime * 2;
 
 		/* keep the rank requirement within the loaded rank names */
-		this.rankRequirement = (int)Mathf.Clamp(this.rankRequirement, 0,
+		this.rankRequirement = Mathf.Clamp(this.rankRequirement, 0,
 		                                        this.rankNames.Count - 1);
 
 		/* set the texts properly. also set the texts colorized depending on the
