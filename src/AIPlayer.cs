@@ -273,7 +273,7 @@ public class AIPlayer : MonoBehaviour {
  			// the match so the ragdoll pushes straight up.
  			controllerSpeed = VictoryPoseControlSpeed;
  			ragDoll.controllerForce = VictoryPoseForce;
-			return new Vector3(0, 1, 0);
+			return Vector3.up;
 		}
         return Vector3.zero;
 	}

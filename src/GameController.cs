@@ -215,7 +215,7 @@ public class GameController : MonoBehaviour
 		// the left serves player 1.
 		if (!RagDolls[0].GetComponent<AIPlayer>().AIEnabled)
 		{
-				Transform tempTransform = (Transform)Instantiate(JoypadPrefab, new Vector3(0,0,0), Quaternion.identity);
+				Transform tempTransform = (Transform)Instantiate(JoypadPrefab, Vector3.zero, Quaternion.identity);
 				tempTransform.parent = GameObject.Find("JOYPAD_ANCHOR_RIGHT").transform;
 				tempTransform.localPosition = Vector3.zero;
 				tempTransform.GetComponent<OnscreenJoypadController>().TargetRagdoll = RagDolls[0];
@@ -223,7 +223,7 @@ public class GameController : MonoBehaviour
 		}
 		if (!RagDolls[1].GetComponent<AIPlayer>().AIEnabled)
 		{
-				Transform tempTransform = (Transform)Instantiate(JoypadPrefab, new Vector3(0,0,0), Quaternion.identity);
+				Transform tempTransform = (Transform)Instantiate(JoypadPrefab, Vector3.zero, Quaternion.identity);
 				tempTransform.parent = GameObject.Find("JOYPAD_ANCHOR_LEFT").transform;
 				tempTransform.localPosition = Vector3.zero;
 				tempTransform.GetComponent<OnscreenJoypadController>().TargetRagdoll = RagDolls[1];
@@ -442,18 +442,10 @@ public class GameController : MonoBehaviour
 
 
 			
-				// Both branches are the same; each health view is updated through the ragdoll's
-				// playerID.
+				// Each health view is updated through the ragdoll's playerID.
 				for (int i=0; i<healthViewControllers.Length; ++i) 
 				{
-						if (i != 0) 
-						{
-								healthViewControllers[RagDolls[i].playerID].SetText(RagDolls[i].CharacterName, RagDolls[i].Health, characterMaxHP);
-						} 
-						else 
-						{
-								healthViewControllers[RagDolls[i].playerID].SetText(RagDolls[i].CharacterName, RagDolls[i].Health, characterMaxHP);
-						}
+						healthViewControllers[RagDolls[i].playerID].SetText(RagDolls[i].CharacterName, RagDolls[i].Health, characterMaxHP);
 				}
 		}
 		

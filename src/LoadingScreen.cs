@@ -73,9 +73,8 @@ public class LoadingScreen : MonoBehaviour {
 		else{
 			loadingText.text = "LOADING..";
 			loadingText.Commit();
-			// The tutorial always shows pose index 3, so characterPoses needs at least four
-			// entries.
-			Transform p2 = (Transform)Instantiate(characterPoses[3]);
+			// The tutorial always shows Mahatma's pose.
+			Transform p2 = (Transform)Instantiate(characterPoses[(int)CharacterNames.Mahatma]);
 			p2.parent = centerAnchor;
 			p2.localPosition = new Vector3(-300 , -140 , -40);
 			p2.localScale = new Vector3(1.4f , 1.4f , 1.4f);

@@ -33,9 +33,9 @@ public class LocalizationManager : MonoBehaviour {
         if (!isLoaded)
         {
             isLoaded = true;
-            // Translations[0] must be the English file, and each file must hold its language at
-            // the same line index.
-            TextAsset asset1 = Translations[0];
+            // Translations must be in Language order, and each file must hold its language at the
+            // same line index.
+            TextAsset asset1 = Translations[(int)Language.English];
             TextAsset asset2 = Translations[(int)CurrentLanguage];
 
 	        List<string> textLines1 = new List<string>();

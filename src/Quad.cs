@@ -90,7 +90,7 @@ public class Quad : MonoBehaviour {
 	
 	private void rebuild()
 	{
-		if ((forceScreenSize)&&(null != guiCamera)&&(null !=guiCamera))
+		if ((forceScreenSize)&&(null != guiCamera))
 		{
 			// Screen size divided by the resolution scale. For example, 1920 wide at scale 2 with
 			// multiplier 1 gives 960.

@@ -162,7 +162,7 @@ public class TouchManager : MonoBehaviour {
 		TouchLocation newTouch;
 		
 		newTouch.Position = position;
-		newTouch.Delta = new Vector2(0, 0);
+		newTouch.Delta = Vector2.zero;
 		newTouch.ID = ID;
 		newTouch.age = 0;
 		newTouch.State = TouchLocationState.Started;

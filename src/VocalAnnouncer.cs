@@ -25,8 +25,8 @@ public class VocalAnnouncer : MonoBehaviour {
 	/// <summary>
 	/// Words pile up in static lists until play() starts a queue and clears them.
 	/// </summary>
-	static System.Collections.Generic.List<AudioClip> words = new System.Collections.Generic.List<AudioClip>();
-	static System.Collections.Generic.List<float> wordLengths = new System.Collections.Generic.List<float>();
+	static List<AudioClip> words = new List<AudioClip>();
+	static List<float> wordLengths = new List<float>();
 	
 	AnnouncerQueue currentQueue;
 	
